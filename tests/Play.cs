@@ -1,0 +1,33 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays commands through the host, as a player at the start command would.</summary>
+class Play
+{
+	public readonly string Prefs = Path.GetTempFileName();
+	readonly StringWriter output = new StringWriter();
+	readonly Host host;
+
+	public Play(string scene, string prefs = "")
+	{
+		File.WriteAllText(Prefs, prefs);
+		host = new Host(Prefs, output, 7);
+		host.Start(scene);
+	}
+
+	/// <summary>Runs the commands (one a line or separated by ';') and returns what they printed.</summary>
+	public string Do(string commands)
+	{
+		output.GetStringBuilder().Clear();
+		foreach (string line in commands.Split('\n', ';')) host.Run(line.Trim());
+		return output.ToString();
+	}
+
+	public string Show(string name) { return Do("show " + name); }
+
+	public static int Count(string text, string line) { return Regex.Matches(text, "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count; }
+}
