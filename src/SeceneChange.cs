@@ -15,10 +15,6 @@ public class SeceneChange : MonoBehaviour {
 		}
 		ClearStage = PlayerPrefs.GetInt("ClearStage",0);
 		Debug.Log("お前のクリアしたステージ数は"+ClearStage);
-		// Overrides the saved progress, so the select screen and the stage gate always treat two
-		// stages as cleared.
-		ClearStage = 2;
-		Debug.Log("お前のクリアしたステージ数は"+ClearStage);
 		if(Application.loadedLevelName=="StageSelect")
 		{
 			// Needs objects Clear1..Clear10 in the select scene; a missing one throws once its
@@ -68,7 +64,7 @@ public class SeceneChange : MonoBehaviour {
 		
 		Screenchenge=true;
 		yield return new WaitForSeconds(0.3f); 
-		Application.LoadLevel("stselect");
+		Application.LoadLevel("StageSelect");
 	}
 	
 	IEnumerator Select_Secene(string stno)//ステージ選択時に特定のシーンへ移動
