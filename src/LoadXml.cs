@@ -38,6 +38,10 @@ public class LoadXml : MonoBehaviour {
 	
 	}
 
+	void Start() {
+		LoadingXml();
+	}
+
 	void LoadingXml(){
     
 		

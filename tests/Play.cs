@@ -8,6 +8,18 @@ using Xunit;
 /// <summary>Plays commands through the host, as a player at the start command would.</summary>
 class Play
 {
+	/// <summary>The server stand-in, started once: the game's HttpClient reads HTTP_PROXY once.</summary>
+	public static readonly string Settings = Path.GetTempFileName();
+	public static readonly GameServer Server = new GameServer(Settings);
+	public static readonly string Proxy;
+
+	static Play()
+	{
+		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "settings.xml"), Settings, true);
+		Proxy = "http://127.0.0.1:" + Server.Start();
+		System.Environment.SetEnvironmentVariable("HTTP_PROXY", Proxy);
+	}
+
 	public readonly string Prefs = Path.GetTempFileName();
 	readonly StringWriter output = new StringWriter();
 	readonly Host host;

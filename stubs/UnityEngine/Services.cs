@@ -86,16 +86,9 @@ namespace UnityEngine
 			return await response.Content.ReadAsStringAsync();
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
-		public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
-		public string text
-		{
-			get
-			{
-				((IAsyncResult)request).AsyncWaitHandle.WaitOne();
-				return request.IsCompletedSuccessfully ? request.Result : string.Empty;
-			}
-		}
+		/// <summary>Frames run faster than the wall clock, so a request is given up to 10 s to end in the frame that polls it.</summary>
+		public bool isDone { get { return ((IAsyncResult)request).AsyncWaitHandle.WaitOne(10000); } }
+		public string text { get { return isDone && request.IsCompletedSuccessfully ? request.Result : string.Empty; } }
 
 		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
 	}
