@@ -41,5 +41,9 @@ class Play
 
 	public string Show(string name) { return Do("show " + name); }
 
+	/// <summary>Stage 1 from its start to the tap on ClearObj: pen light in the table hole, code 280, the door.</summary>
+	public const string SolveSt1 = "wait 1; tap SideTabel; tap Item0; tap UseItem1; tap TableHole; tap Switch; tap Gimmic_Tenkey;"
+		+ " tap TBtn2; tap TBtn8; tap TBtn0; tap ReturnBtn; tap WordsClose; tap Door; wait 0.1; tap ClearObj; wait 0.1";
+
 	public static int Count(string text, string line) { return Regex.Matches(text, "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count; }
 }
