@@ -11,7 +11,7 @@ public partial class Host
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string>
 	{
 		["Title"] = "UIManager:UIManager TitleGimmic:TitleGimmic Skull=skull_x100 RedPeper0 RedPeper1 btn_start btn_select"
-			+ " LoadXml:LoadXml ClearCheck:ClearCheck Ad:AdManager ANDPushNotification:ANDPushNotification",
+			+ " LoadXml:LoadXml ClearCheck:ClearCheck Ad:AdManager MoreApp AdView:AdView@320,480!c AdWindowBg@320,480" + Toolbars,
 		["st1"] = "Pen GPen Beam LightBall Gimmic_Tenkey Tenkey>Gimmic" + Numbered(0, 9, "TBtn{0}>Tenkey") + " ReturnBtn>Tenkey"
 			+ " GInput>Tenkey=ten_key_lamp_01 Num>Tenkey FirstPlayCollider TextCollider Memo TableHole Item0=pen_light!rc pen_light>GimmicItem",
 		["st2"] = "Corona Item0=corona_x100 corona_x100>GimmicItem CoronaBeer>corona_x100=up_corona_beer01 CoronaCap>corona_x100"
@@ -73,7 +73,34 @@ public partial class Host
 			+ " Joint ClearNum0>Joint ClearNum1>Joint btn_next>Joint btn_retry>Joint Select_Btn>Joint"
 			+ " JointAct:AdEscapeWall ClearNum2>JointAct ClearNum3>JointAct JointWebBase>JointAct btn_next>JointAct btn_retry>JointAct Select_Btn>JointAct"
 			+ Numbered(1, 3, "UseItem{0}!rc UseItemBox{0}=item_box_off")
-			+ " NendAdBanner:NendAdBanner AdNendBigBanner:NendAdBanner AdNendIcon:NendAdIcon AdNendIcon2:NendAdIcon";
+			+ " NendAdBanner:NendAdBanner AdNendBigBanner:NendAdBanner AdNendIcon:NendAdIcon AdNendIcon2:NendAdIcon" + Toolbars
+			+ " AdiconBase2@560,880 AdImobileIcon:AdImobileIcon AdImobileBanner:ImobileSdkAdPlugin AdWebViewIcon:AdWebViewIcon"
+			+ " AdWebViewBanner:AdWebViewBanner EscapeIconBase@80,880 EscapeIcon:AdEscapeIcon AdEscapeBaner:AdEscapeBaner";
+	}
+
+	/// <summary>Push, toolbars, the footer web view and the i-mobile wall, on Title and the stages.</summary>
+	const string Toolbars = " ANDPushNotification:ANDPushNotification ToolBarManager:ToolBarManager BottomToolbar TopToolbar FooterBannerBase"
+		+ " AdBottomWebView:AdBottomWebView AdsImobile:AdsImobile";
+
+	/// <summary>The ad components' inspector values (the ids are the stand-in SDKs' test ids).</summary>
+	void AdValues()
+	{
+		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "publisherId", "1");
+		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "mediaid", "2");
+		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "spotid", "3");
+		if (made.TryGetValue("AdView", out GameObject view)) Set(view.GetComponent<AdView>(), "AdWindowBg", this["AdWindowBg"]);
+		if (!made.TryGetValue("AdImobileIcon", out GameObject icon)) return;
+		AdImobileIcon imobile = icon.GetComponent<AdImobileIcon>();
+		imobile.publisherId = 1;
+		imobile.mediaId = 2;
+		imobile.spotId = 4;
+		imobile.mediaIdTab = 5;
+		imobile.spotIdTab = 6;
+		imobile.AdBaseObjName = "AdiconBase2";
+		Set(this["AdWebViewBanner"].GetComponent<AdWebViewBanner>(), "bannersize", "SIZE_320x50");
+		Set(this["AdWebViewBanner"].GetComponent<AdWebViewBanner>(), "displayposition", "Bottom_Center");
+		this["AdWebViewBanner"].GetComponent<AdWebViewBanner>().automaticDisplay = true;
+		this["EscapeIcon"].GetComponent<AdEscapeIcon>().automaticDisplay = true;
 	}
 
 	/// <summary>The ten-key of stages 5 and 8, with its digits' holder.</summary>

@@ -75,7 +75,6 @@ public class AdEscapeIcon : MonoBehaviour {
     //object壊す
     public void iconDestory()
     {
-        // Looks up "webViewObjectIcon", not the "EscapeIconwebviewobject" name made above.
-        Destroy(GameObject.Find("webViewObjectIcon"));
+        Destroy(GameObject.Find("EscapeIconwebviewobject"));
     }
 }

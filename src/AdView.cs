@@ -16,6 +16,11 @@ public class AdView : MonoBehaviour {
 
     private InstallCheckPlugin ic;
 
+    void Start()
+    {
+        AdViewDisp();
+    }
+
     //===============
     void AdViewDisp()
     {

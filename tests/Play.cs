@@ -23,12 +23,15 @@ class Play
 	public readonly string Prefs = Path.GetTempFileName();
 	readonly StringWriter output = new StringWriter();
 	readonly Host host;
+	/// <summary>What the start printed.</summary>
+	public readonly string Started;
 
 	public Play(string scene, string prefs = "")
 	{
 		File.WriteAllText(Prefs, prefs);
 		host = new Host(Prefs, output, 7);
 		host.Start(scene);
+		Started = output.ToString();
 	}
 
 	/// <summary>Runs the commands (one a line or separated by ';') and returns what they printed.</summary>
