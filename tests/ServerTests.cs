@@ -39,11 +39,17 @@ public class ServerTests
 			for (int hash = 900; hash < 904; hash++) Post("charenge_update.php", "myHash=" + hash, "charengestage=3");
 			Post("clear_update.php", "myHash=900", "clearstage=3");
 		}
-		new Play("Title").Do("wait 0.2");
+		Play title = new Play("Title");
+		title.Do("wait 0.2");
 		float installs = PlayerPrefs.GetFloat("StInstall");
 		Assert.True(installs >= 4);
 		Assert.Equal(PlayerPrefs.GetFloat("StClear3") / installs, PlayerPrefs.GetFloat("StRate3"));
 		Assert.True(PlayerPrefs.GetFloat("StClear3") >= 1);
 		Assert.True(PlayerPrefs.GetFloat("StCharenge3") >= 4);
+
+		float percent = PlayerPrefs.GetFloat("StRate3") * 100;
+		Play stage = new Play("st3", File.ReadAllText(title.Prefs));
+		Assert.Contains("sprite=r" + ((int)percent / 10 % 10) + " ", stage.Show("RateN0"));
+		Assert.Contains("sprite=r" + ((int)percent % 10) + " ", stage.Show("RateN1"));
 	}
 }

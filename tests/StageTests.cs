@@ -42,6 +42,12 @@ public class StageTests
 		Assert.Contains("renderer=False", p.Show("UseItem1"));
 		Assert.Contains("sprite=item_box_off", p.Show("UseItemBox1"));
 		Assert.Contains("active=True", p.Show("Pen"));
+
+		Play full = new Play("st10");
+		full.Do("wait 1; tap Skull; tap Item0; tap FireAlarmCover; tap Item1; tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0;"
+			+ " tap LBtn3; tap LBtn3; tap LBtn3; tap LBtn3; wait 1.3; tap Item3");
+		Assert.DoesNotContain("Sound: ItemGet", full.Do("tap Item4"));
+		Assert.Contains("Item4: active=True", full.Show("Item4"));
 	}
 
 	[Fact]

@@ -88,7 +88,13 @@ public static class Go
 	{
 		Engine.LateFrame += () =>
 		{
-			foreach (GoTween tween in tweens.ToList()) if (!tween.Update()) tweens.Remove(tween);
+			foreach (GoTween tween in tweens.ToList())
+			{
+				bool running = false;
+				try { running = tween.Update(); }
+				catch (Exception e) { Engine.Print("Exception: " + e.GetType().Name + ": " + e.Message + " (onComplete)"); }
+				if (!running) tweens.Remove(tween);
+			}
 		};
 	}
 
