@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class StageSelectTests
@@ -23,6 +24,10 @@ public class StageSelectTests
 		Assert.DoesNotContain("Scene loaded", p.Do("tap st3_btn; wait 0.5"));
 		Assert.Contains("Scene loaded: st2", p.Do("tap st2_btn; wait 0.5"));
 		Assert.Contains("Scene loaded: Title", new Play("StageSelect").Do("tap btn_home; wait 0.5"));
+
+		string eight = string.Concat(Enumerable.Range(1, 8).Select(i => "string\tClearStage" + i + "\tClear\n"));
+		Assert.Contains("active=True", new Play("StageSelect", eight).Show("st10_shadow"));
+		Assert.Contains("active=False", new Play("StageSelect", eight + "string\tClearStage9\tClear\n").Show("st10_shadow"));
 	}
 
 	[Fact]

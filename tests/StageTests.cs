@@ -149,6 +149,18 @@ public class StageTests
 		Assert.Contains("Scene loaded: StageSelect", new Play("st1").Do(Play.SolveSt1 + "; tap Select_Btn; wait 2.1"));
 	}
 
+	[Theory]
+	[InlineData("st2", 1, "JointAct")]
+	[InlineData("st3", 1, "Joint")]
+	[InlineData("st3", 2, "JointAct")]
+	[InlineData("st4", 2, "Joint")]
+	public void ClearScreenFollowsEscapeWallMode(string stage, int mode, string shown)
+	{
+		Play p = new Play(stage, "int\tescapewallmode\t" + mode + "\n");
+		p.Do("wait 1; send StageManager Save; wait 0.1");
+		Assert.Contains(shown + ": active=True", p.Show(shown));
+	}
+
 	[Fact]
 	public void RateBannerDrawsTheStoredRateThenFades()
 	{

@@ -238,12 +238,12 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
 
 		internal static MethodInfo Find(Type type, string name, object arg)
 		{
 			int args = arg == null ? 0 : 1;
-			if (methods.TryGetValue((type, name, args), out MethodInfo found)) return found;
+			if (methods.TryGetValue((type, name, arg?.GetType()), out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 			{
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -251,7 +251,7 @@ namespace UnityEngine
 						&& m.GetParameters().Skip(args).All(p => p.IsOptional)
 						&& (args == 0 || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
 			}
-			return methods[(type, name, args)] = found;
+			return methods[(type, name, arg?.GetType())] = found;
 		}
 
 		/// <summary>Calls a script's method by name, as the engine's messages do.</summary>
