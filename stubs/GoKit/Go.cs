@@ -1,6 +1,5 @@
-// Stand-in for GoKit: Go.to moves a transform's position, localPosition, rotation or
-// localRotation to the target over game time, in a straight line, lands exactly on it and then
-// calls onComplete.
+// Stand-in for GoKit: Go.to moves a transform's localPosition, rotation or localRotation to the
+// target over game time, in a straight line, lands exactly on it and then calls onComplete.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +16,6 @@ public class GoTweenConfig
 		return this;
 	}
 
-	public GoTweenConfig position(Vector3 target, bool isRelative = false) { return Add("position", target, isRelative); }
 	public GoTweenConfig localPosition(Vector3 target, bool isRelative = false) { return Add("localPosition", target, isRelative); }
 	public GoTweenConfig rotation(Vector3 target, bool isRelative = false) { return Add("rotation", target, isRelative); }
 	public GoTweenConfig localRotation(Vector3 target, bool isRelative = false) { return Add("localRotation", target, isRelative); }
@@ -44,7 +42,6 @@ public class GoTween
 	{
 		switch (property)
 		{
-			case "position": return target.position;
 			case "localPosition": return target.localPosition;
 			case "rotation": return target.rotation.euler;
 			default: return target.localRotation.euler;
@@ -55,7 +52,6 @@ public class GoTween
 	{
 		switch (property)
 		{
-			case "position": target.position = value; break;
 			case "localPosition": target.localPosition = value; break;
 			case "rotation": target.rotation = Quaternion.Euler(value); break;
 			default: target.localRotation = Quaternion.Euler(value); break;

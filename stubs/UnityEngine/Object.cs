@@ -164,7 +164,7 @@ namespace UnityEngine
 			get { return parentT == null ? localRot : parentT.rotation * localRot; }
 			set { localRot = parentT == null ? value : Quaternion.Euler(value.euler - parentT.rotation.euler); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
