@@ -234,14 +234,17 @@ public class ItemManager : MonoBehaviour {
                 UseItemSprite[ItemEmpty].scale = new Vector3(Per, Per, 1f);
             }
         }
-        // Sets ItemEmpty to the count of filled slots, which is the next free index only while
-        // filled slots are packed from slot 0.
+        // Sets ItemEmpty to the first free slot, as UseItemViewDisable does.
         ItemEmpty = 0;
         for (int i = 0; i < UseItemSprite.Length; i++)
         {
             if (UseItemSprite[i].renderer.enabled == true)
             {
                 ItemEmpty++;
+            }
+            else
+            {
+                break;
             }
         }
         	

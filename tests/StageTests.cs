@@ -51,6 +51,15 @@ public class StageTests
 	}
 
 	[Fact]
+	public void APickupAfterUsedItemsLandsInTheFirstFreeSlot()
+	{
+		Play p = new Play("st10");
+		p.Do("wait 1; tap Skull; tap Item0; tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0; tap LBtn3; tap LBtn3; tap LBtn3; tap LBtn3; wait 1.3;"
+			+ " tap Item3; tap Item4; tap BtnClose; tap Gimmic_Tenkey; tap UseItem1; tap TBtn0; tap UseItem2; tap TBtn1; tap Item11; tap Item13");
+		Assert.Contains("sprite=card_k renderer=True", p.Show("UseItem2"));
+	}
+
+	[Fact]
 	public void LinesShowAndCloseAndTheTutorialEndsInTheFirstHelpOnce()
 	{
 		Play p = new Play("st1");
