@@ -312,8 +312,8 @@ public class St10 : MonoBehaviour {
 		}
 
 		InputLockNum[No]++;
-		// Digits cycle 0 to 8; 9 wraps straight to 0 and is never shown.
-		if (InputLockNum[No] == 9) {InputLockNum[No] = 0;}
+		// Digits cycle 0 to 9, then wrap to 0.
+		if (InputLockNum[No] == 10) {InputLockNum[No] = 0;}
 		SettingNum.SetSprite (InputLockNum[No].ToString());
 		int ClearNum = 0;
 		for (int i = 0; i < AnswerLockNum.Length; i++) {
