@@ -16,32 +16,37 @@ public partial class Host
 			+ " GInput>Tenkey=ten_key_lamp_01 Num>Tenkey FirstPlayCollider TextCollider Memo TableHole Item0=pen_light!rc pen_light>GimmicItem",
 		["st2"] = "Corona Item0=corona_x100 corona_x100>GimmicItem CoronaBeer>corona_x100=up_corona_beer01 CoronaCap>corona_x100"
 			+ " Bubble0>corona_x100 Bubble1>corona_x100=up_corona_bubble01!r Bubble2>corona_x100!r GlassSprite GlassBeer:tk2dClippedSprite"
-			+ " GBeer:tk2dClippedSprite ItemBtn!rc Item1=item_btn_5!c DummyBtn TenkeyBlk Gimmic_Phone Phone>Gimmic TenkeyDrawer>Phone Item2>TenkeyDrawer=key",
-		["st3"] = "Gimmic_Skull Skull>Gimmic" + Numbered(0, 7, "Skull{0}>Skull Parts{0}>Skull") + " Item2>Skull=up_skull_headkey!c"
-			+ " Gimmic_Memo Memo>Gimmic UpMemo>Memo MemoHint>Memo Item0=glass_s2",
+			+ " GBeer:tk2dClippedSprite ItemBtn!rc Item1=item_btn_5!c DummyBtn TenkeyBlk Gimmic_Phone Phone>Gimmic TenkeyDrawer>Phone Item2>TenkeyDrawer=key"
+			+ " item_btn_5>GimmicItem key>GimmicItem",
+		["st3"] = "Gimmic_Skull Skull>Gimmic!c" + Numbered(0, 7, "Skull{0}>Skull Parts{0}>Skull") + " Item2>Skull=up_skull_headkey!c"
+			+ " Gimmic_Memo Memo>Gimmic UpMemo>Memo MemoHint>Memo Item0=glass_s2 Item1=blank_item"
+			+ " glass_s2>GimmicItem up_skull_headkey>GimmicItem blank_item>GimmicItem",
 		["st4"] = "Gimmic_Tenkey Tenkey>Gimmic TBtnL>Tenkey TBtnR>Tenkey GInput>Tenkey=ten_key_lamp_01 TablePlate=up_table_plate01:tk2dSpriteAnimator"
-			+ " GTablePlate=up_table_plate01 Dent>Gimmic Item1=hummer UpMemo",
+			+ " GTablePlate=up_table_plate01 Dent>Gimmic Item1=hummer UpMemo Item0=blank_item!rc hummer>GimmicItem blank_item>GimmicItem",
 		["st5"] = Keypad + " PsyrenBeam FireKeyHole Gimmic_Lever!rc Gimmic_PhoneTenkey PhoneTenkey>Gimmic" + Numbered(0, 9, "PBtn{0}>PhoneTenkey!c")
 			+ " AstariskBtn>PhoneTenkey!c EnterBtn>PhoneTenkey!c Phone>Gimmic TenkeyDrawer>Phone Item0>TenkeyDrawer=fire_alarm_key Item1=sho_kaki!rc"
-			+ " FireAnime GFireAnime FireHint!c GSmokeAnime=smoke_01_x50 TreasureBoxLock TextCollider Gimmic_Oven Oven>Gimmic Gimmic_FireTruck FireTruck>Gimmic",
+			+ " FireAnime GFireAnime FireHint!c GSmokeAnime=smoke_01_x50 TreasureBoxLock TextCollider Gimmic_Oven Oven>Gimmic Gimmic_FireTruck FireTruck>Gimmic"
+			+ " Item2=blank_item fire_alarm_key>GimmicItem sho_kaki>GimmicItem blank_item>GimmicItem",
 		["st6"] = LockBox + Numbered(0, 3, "Slit{0}>TreasureBoxLock Slider{0}>TreasureBoxLock") + " Item2>TreasureBox=bus!rc Gimmic_Lever!rc"
 			+ " charger_s01_x100>GimmicItem ChargerLamp>charger_s01_x100 ChargerBattery>charger_s01_x100!rc ChargerBatteryCover>charger_s01_x100"
 			+ " DummyItem4>charger_s01_x100=battery1!c Gimmic_Picture Picture>Gimmic UpPic>Picture=up_pic_x50 Pic Concent>Picture!c GConcent>Picture!r"
 			+ " DentCharger>Picture!rc GCharger!r bus>GimmicItem Bus0>bus Bus1>bus BusCover>bus@-10,47 BusBattery>bus!rc BusNail>bus"
-			+ " UpHole HoleBus0 HoleBus1 HoleBus2 Flash Item6=key!c Item0=driver!rc Item1=battery!rc Item5=charger_s01_x100",
+			+ " UpHole HoleBus0 HoleBus1 HoleBus2 Flash Item6=key!c Item0=driver!rc Item1=battery!rc Item5=charger_s01_x100"
+			+ " driver>GimmicItem battery>GimmicItem key>GimmicItem battery1>GimmicItem",
 		["st7"] = "Gimmic_Tenkey Tenkey>Gimmic" + Numbered(1, 12, "TBtn{0}>Tenkey GBtn{0}") + " GInput>Tenkey=ten_key_lamp_01" + Numbered(0, 3, "Nail{0}")
 			+ " GlassPlate Item0=driver!rc Item1=pepper_orange!c Item2=pepper_blue!c pepper_orange>GimmicItem pepper_blue>GimmicItem"
-			+ " TreasureBoxLock TableHole Gimmic_Lever!rc",
+			+ " TreasureBoxLock TableHole Gimmic_Lever!rc driver>GimmicItem",
 		["st8"] = Keypad + LockBox + " SheepSprite=up_sheep01_x50" + Numbered(0, 2, "LBtn{0}>TreasureBoxLock LNum{0}>TreasureBoxLock=0!r")
-			+ " TreasureBoxSprite2>TreasureBox" + Numbered(0, 3, "Nail{0}>TreasureBox") + " Hint>Gimmic Item0=driver!rc Gimmic_Lever!rc",
+			+ " TreasureBoxSprite2>TreasureBox" + Numbered(0, 3, "Nail{0}>TreasureBox") + " Hint>Gimmic Item0=driver!rc Gimmic_Lever!rc driver>GimmicItem",
 		["st9"] = "PsyrenBeam Gimmic_Lever!rc Gimmic_Tenkey Tenkey>Gimmic ReturnBtn>Tenkey" + Numbered(0, 3, "TBtn{0}>Tenkey Input{0}=ten_key_lamp_01")
 			+ Numbered(0, 3, "GInput{0}>Tenkey=ten_key_lamp_01") + " GSmokeAnime=smoke_01_x50 FireAnime GFireAnime Item0=key!c Item1=sho_kaki!rc"
-			+ LockBox + " TextCollider",
+			+ LockBox + " TextCollider Item2>TreasureBox=blank_item!rc key>GimmicItem sho_kaki>GimmicItem blank_item>GimmicItem",
 		["st10"] = LockBox + Numbered(0, 3, "LBtn{0}>TreasureBoxLock LNum{0}>TreasureBoxLock=0!r") + " Item3>TreasureBox=card_k!rc"
 			+ " Item4>TreasureBox=oven_brush_x50!rc Item0=card_j!rc Item1=sho_kaki!rc Item2=card_q!rc Gimmic_Lever!rc Pic=up_pic_x50 UpPic=up_pic_x50"
 			+ " Hook HookShokaki HookCollider LightCover GroundLight=window_lights01_x50 WindowLight OvenSprite Dust0 Dust1 Dust2"
 			+ " Gimmic_Tenkey Tenkey>Gimmic GInput>Tenkey=ten_key_lamp_01" + Numbered(0, 11, "TBtn{0}>Tenkey")
-			+ " Item11>TBtn11=card_j Item12>TBtn11=card_q Item13>TBtn11=card_k Gimmic_Memo1!rc Memo1>Gimmic TableHole",
+			+ " Item11>TBtn11=card_j Item12>TBtn11=card_q Item13>TBtn11=card_k Gimmic_Memo1!rc Memo1>Gimmic TableHole"
+			+ " card_j>GimmicItem card_q>GimmicItem card_k>GimmicItem sho_kaki>GimmicItem oven_brush_x50>GimmicItem",
 		["TrueEnd"] = "UIManager:UIManager TrueEnd:TrueEnd StageManager:StageManager FadeAnime Logo Star ReviewPopUp@320,2000"
 			+ " Review>ReviewPopUp ReviewClose>ReviewPopUp",
 		["StageSelect"] = "UIManager:UIManager StageManager:StageManager+SeceneChange Ad:AdManager btn_home" + Numbered(2, 10, "st{0}_shadow")
@@ -58,8 +63,8 @@ public partial class Host
 		int n = int.Parse(scene.Substring(2));
 		return "Gimmic@0,-2000 GimmicItem@0,-4000 GameManager:GameManager+St" + n + " BtnManager:BtnManager ItemManager:ItemManager UIManager:UIManager Ad:AdManager"
 			+ " StageManager:StageManager+SeceneChange FadeAnime Door=door_01 Door2=door_01 ClearObj!c KeyHole KeyHole2!r"
-			+ " RedPeper0 RedPeper1 RedPeper2 BlackLight SwitchLight Switch SideTabel=side_table_01 SideTabel2!r Skull=skull_x100"
-			+ " FireAlarmCover=fire_alarm_cover_01 Ladder LadderCollider ShelfT0 ShelfT1 ShelfB0 ShelfB1"
+			+ " RedPeper0 RedPeper1 RedPeper2 BlackLight SwitchLight Switch SideTabel=side_table_01 SideTabel2!r Skull=skull_x100" + (n == 3 ? "!c" : "")
+			+ " FireAlarmCover=fire_alarm_cover_01 Ladder" + (n >= 5 ? "" : "!c") + " LadderCollider ShelfT0 ShelfT1 ShelfB0 ShelfB1"
 			+ " Gimmic_TreasureBox=treasurebox_01 TreasureBox>Gimmic TreasureBoxCover>TreasureBox=up_treasurebox_cover01 Lever>Gimmic"
 			+ " BG0@320,480 BG1@1280,480 BG2@2240,480" + (n >= 5 ? " BG3@3200,480" : "") + " StageNum0 StageNum1"
 			+ " BtnLeft BtnRight BtnClose BtnClose2 BtnCloseSecret ZoomBtn=btn_zoom_01"
@@ -71,7 +76,7 @@ public partial class Host
 			+ " Rate@320,-480 RateFrame>Rate RateStage>Rate RPeriod>Rate RPersent>Rate" + Numbered(0, 1, "RateStNum{0}>Rate ClearedNum{0}>Rate")
 			+ Numbered(0, 3, "RateN{0}>Rate")
 			+ " Joint ClearNum0>Joint ClearNum1>Joint btn_next>Joint btn_retry>Joint Select_Btn>Joint"
-			+ " JointAct:AdEscapeWall ClearNum2>JointAct ClearNum3>JointAct JointWebBase>JointAct btn_next>JointAct btn_retry>JointAct Select_Btn>JointAct"
+			+ " JointAct:AdEscapeWall ClearNum2>JointAct ClearNum3>JointAct JointWebBase>JointAct@320,480 btn_next>JointAct btn_retry>JointAct Select_Btn>JointAct"
 			+ Numbered(1, 3, "UseItem{0}!rc UseItemBox{0}=item_box_off")
 			+ " NendAdBanner:NendAdBanner AdNendBigBanner:NendAdBanner AdNendIcon:NendAdIcon AdNendIcon2:NendAdIcon" + Toolbars
 			+ " AdiconBase2@560,880 AdImobileIcon:AdImobileIcon AdImobileBanner:ImobileSdkAdPlugin AdWebViewIcon:AdWebViewIcon"
