@@ -12,8 +12,7 @@ public partial class Host
 	{
 		["Title"] = "UIManager:UIManager TitleGimmic:TitleGimmic Skull=skull_x100 RedPeper0 RedPeper1 btn_start btn_select"
 			+ " LoadXml:LoadXml ClearCheck:ClearCheck Ad:AdManager MoreApp AdView:AdView@320,480!c AdWindowBg@320,480" + Toolbars,
-		["st1"] = "Pen GPen Beam LightBall Gimmic_Tenkey Tenkey>Gimmic" + Numbered(0, 9, "TBtn{0}>Tenkey") + " ReturnBtn>Tenkey"
-			+ " GInput>Tenkey=ten_key_lamp_01 Num>Tenkey FirstPlayCollider TextCollider Memo TableHole Item0=pen_light!rc pen_light>GimmicItem",
+		["st1"] = Keypad + " Pen GPen Beam LightBall FirstPlayCollider TextCollider Memo TableHole Item0=pen_light!rc pen_light>GimmicItem",
 		["st2"] = "Corona Item0=corona_x100 corona_x100>GimmicItem CoronaBeer>corona_x100=up_corona_beer01 CoronaCap>corona_x100"
 			+ " Bubble0>corona_x100 Bubble1>corona_x100=up_corona_bubble01!r Bubble2>corona_x100!r GlassSprite GlassBeer:tk2dClippedSprite"
 			+ " GBeer:tk2dClippedSprite ItemBtn!rc Item1=item_btn_5!c DummyBtn TenkeyBlk Gimmic_Phone Phone>Gimmic TenkeyDrawer>Phone Item2>TenkeyDrawer=key"
@@ -90,9 +89,10 @@ public partial class Host
 	/// <summary>The ad components' inspector values (the ids are the stand-in SDKs' test ids).</summary>
 	void AdValues()
 	{
-		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "publisherId", "1");
-		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "mediaid", "2");
-		Set(this["AdsImobile"].GetComponent<AdsImobile>(), "spotid", "3");
+		AdsImobile wall = this["AdsImobile"].GetComponent<AdsImobile>();
+		Set(wall, "publisherId", "1");
+		Set(wall, "mediaid", "2");
+		Set(wall, "spotid", "3");
 		if (made.TryGetValue("AdView", out GameObject view)) Set(view.GetComponent<AdView>(), "AdWindowBg", this["AdWindowBg"]);
 		if (!made.TryGetValue("AdImobileIcon", out GameObject icon)) return;
 		AdImobileIcon imobile = icon.GetComponent<AdImobileIcon>();
@@ -102,13 +102,14 @@ public partial class Host
 		imobile.mediaIdTab = 5;
 		imobile.spotIdTab = 6;
 		imobile.AdBaseObjName = "AdiconBase2";
-		Set(this["AdWebViewBanner"].GetComponent<AdWebViewBanner>(), "bannersize", "SIZE_320x50");
-		Set(this["AdWebViewBanner"].GetComponent<AdWebViewBanner>(), "displayposition", "Bottom_Center");
-		this["AdWebViewBanner"].GetComponent<AdWebViewBanner>().automaticDisplay = true;
+		AdWebViewBanner banner = this["AdWebViewBanner"].GetComponent<AdWebViewBanner>();
+		Set(banner, "bannersize", "SIZE_320x50");
+		Set(banner, "displayposition", "Bottom_Center");
+		banner.automaticDisplay = true;
 		this["EscapeIcon"].GetComponent<AdEscapeIcon>().automaticDisplay = true;
 	}
 
-	/// <summary>The ten-key of stages 5 and 8, with its digits' holder.</summary>
+	/// <summary>The ten-key of stages 1, 5 and 8, with its digits' holder.</summary>
 	const string Keypad = "Gimmic_Tenkey Tenkey>Gimmic TBtn0>Tenkey TBtn1>Tenkey TBtn2>Tenkey TBtn3>Tenkey TBtn4>Tenkey TBtn5>Tenkey"
 		+ " TBtn6>Tenkey TBtn7>Tenkey TBtn8>Tenkey TBtn9>Tenkey ReturnBtn>Tenkey GInput>Tenkey=ten_key_lamp_01 Num>Tenkey";
 
