@@ -48,5 +48,11 @@ class Play
 	public const string SolveSt1 = "wait 1; tap SideTabel; tap Item0; tap UseItem1; tap TableHole; tap Switch; tap Gimmic_Tenkey;"
 		+ " tap TBtn2; tap TBtn8; tap TBtn0; tap ReturnBtn; tap WordsClose; tap Door; wait 0.1; tap ClearObj; wait 0.1";
 
+	/// <summary>Stage 10's dial lock opened, set to 1003, and the wait for its box to open.</summary>
+	public const string OpenSt10Box = "tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0; tap LBtn3; tap LBtn3; tap LBtn3; tap LBtn3; wait 1.3";
+
+	/// <summary>Requests the server has answered whose form ends as given.</summary>
+	public static int Posts(string ending) { return Server.Requests.Count(r => r.EndsWith(ending)); }
+
 	public static int Count(string text, string line) { return Regex.Matches(text, "^" + Regex.Escape(line) + "\r?$", RegexOptions.Multiline).Count; }
 }

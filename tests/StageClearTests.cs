@@ -136,7 +136,7 @@ public class StageClearTests
 		Assert.Contains("sprite=serifu_1", p.Do("wait 1; tap Door; show WordsText"));
 		p.Do("tap WordsClose; tap Skull; tap Item0; tap FireAlarmCover; tap Item1; tap UseItem2; tap Hook; wait 10");
 		Assert.Contains("sprite=window_lights02_x50", p.Show("GroundLight"));
-		p.Do("tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0" + Taps("LBtn3", 4) + "; wait 1.3; tap Item3; tap Item4; tap UseItem3; tap BtnClose;"
+		p.Do(Play.OpenSt10Box + "; tap Item3; tap Item4; tap UseItem3; tap BtnClose;"
 			+ " tap OvenSprite; wait 3; tap WordsClose; tap Item2; tap Gimmic_Tenkey; tap UseItem1; tap TBtn5; tap Item11");
 		Assert.Contains("active=False", p.Show("Item11"));
 		p.Do("tap UseItem1; tap TBtn0; tap UseItem3; tap TBtn2; tap UseItem2; tap TBtn5");
@@ -148,13 +148,13 @@ public class StageClearTests
 	[Fact]
 	public void EndingPostsAllAsksForAReviewOnceAndReturnsToTitle()
 	{
-		int all = Play.Server.Requests.Count(r => r.EndsWith("clearstage=all"));
+		int all = Play.Posts("clearstage=all");
 		Play p = new Play("TrueEnd", "string\treviewurl\tmarket://details?id=game\n");
 		p.Do("wait 4");
 		Assert.Contains("position=(320, 2000, 0)", p.Show("ReviewPopUp"));
 		p.Do("wait 3");
 		Assert.Contains("position=(320, 480, 0)", p.Show("ReviewPopUp"));
-		Assert.Equal(all + 1, Play.Server.Requests.Count(r => r.EndsWith("clearstage=all")));
+		Assert.Equal(all + 1, Play.Posts("clearstage=all"));
 		Assert.Contains("OpenURL: market://details?id=game", p.Do("tap Review; wait 0.4"));
 		Assert.Contains("Scene loaded: Title", p.Do("tap ReviewClose; wait 0.4"));
 

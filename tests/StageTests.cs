@@ -44,8 +44,7 @@ public class StageTests
 		Assert.Contains("active=True", p.Show("Pen"));
 
 		Play full = new Play("st10");
-		full.Do("wait 1; tap Skull; tap Item0; tap FireAlarmCover; tap Item1; tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0;"
-			+ " tap LBtn3; tap LBtn3; tap LBtn3; tap LBtn3; wait 1.3; tap Item3");
+		full.Do("wait 1; tap Skull; tap Item0; tap FireAlarmCover; tap Item1; " + Play.OpenSt10Box + "; tap Item3");
 		Assert.DoesNotContain("Sound: ItemGet", full.Do("tap Item4"));
 		Assert.Contains("Item4: active=True", full.Show("Item4"));
 	}
@@ -54,8 +53,8 @@ public class StageTests
 	public void APickupAfterUsedItemsLandsInTheFirstFreeSlot()
 	{
 		Play p = new Play("st10");
-		p.Do("wait 1; tap Skull; tap Item0; tap Gimmic_TreasureBoxLock; tap LBtn0; tap LBtn0; tap LBtn3; tap LBtn3; tap LBtn3; tap LBtn3; wait 1.3;"
-			+ " tap Item3; tap Item4; tap BtnClose; tap Gimmic_Tenkey; tap UseItem1; tap TBtn0; tap UseItem2; tap TBtn1; tap Item11; tap Item13");
+		p.Do("wait 1; tap Skull; tap Item0; " + Play.OpenSt10Box + "; tap Item3; tap Item4; tap BtnClose;"
+			+ " tap Gimmic_Tenkey; tap UseItem1; tap TBtn0; tap UseItem2; tap TBtn1; tap Item11; tap Item13");
 		Assert.Contains("sprite=card_k renderer=True", p.Show("UseItem2"));
 	}
 
@@ -135,8 +134,8 @@ public class StageTests
 	[Fact]
 	public void ClearSavesPostsOnceShowsTheJointAndItsButtonsLeave()
 	{
-		int entries = Play.Server.Requests.FindAll(r => r.EndsWith("charengestage=1")).Count;
-		int clears = Play.Server.Requests.FindAll(r => r.EndsWith("clearstage=1")).Count;
+		int entries = Play.Posts("charengestage=1");
+		int clears = Play.Posts("clearstage=1");
 		Play p = new Play("st1", "float\tjointwaittime\t1\n");
 		p.Do(Play.SolveSt1);
 		Assert.Contains("collider=False", p.Show("ClearObj"));
@@ -146,14 +145,14 @@ public class StageTests
 		Assert.Contains("active=True", p.Show("Joint"));
 		Assert.Contains("Scene loaded: st2", p.Do("tap btn_next; wait 2.1"));
 
-		Assert.Equal(clears + 1, Play.Server.Requests.FindAll(r => r.EndsWith("clearstage=1")).Count);
-		Assert.Equal(entries + 1, Play.Server.Requests.FindAll(r => r.EndsWith("charengestage=1")).Count);
+		Assert.Equal(clears + 1, Play.Posts("clearstage=1"));
+		Assert.Equal(entries + 1, Play.Posts("charengestage=1"));
 		Play again = new Play("st1", System.IO.File.ReadAllText(p.Prefs) + "int\tescapewallmode\t10\n");
 		string wall = again.Do(Play.SolveSt1 + "; wait 1.1; tap ClearObj; wait 0.1");
 		Assert.Contains("WebView webViewObjectMenu: load http://escape-ads.example/ap_bana/escape_wall_and.php", wall);
 		Assert.Contains("active=True", again.Show("JointAct"));
-		Assert.Equal(clears + 1, Play.Server.Requests.FindAll(r => r.EndsWith("clearstage=1")).Count);
-		Assert.Equal(entries + 1, Play.Server.Requests.FindAll(r => r.EndsWith("charengestage=1")).Count);
+		Assert.Equal(clears + 1, Play.Posts("clearstage=1"));
+		Assert.Equal(entries + 1, Play.Posts("charengestage=1"));
 		Assert.Contains("Scene loaded: st1", again.Do("tap btn_retry; wait 2.1"));
 		Assert.Contains("Scene loaded: StageSelect", new Play("st1").Do(Play.SolveSt1 + "; tap Select_Btn; wait 2.1"));
 	}
