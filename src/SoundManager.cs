@@ -169,8 +169,7 @@ public class SoundManager : Singleton<SoundManager> {
 	//鳴っているSEを停止
 	public void StopSE ( string arg_name ) {
 		foreach ( AudioSource se in se_source ) {
-			// A source that has never played has a null clip, so this throws.
-			if ( se.clip.name == arg_name ) {
+			if ( se.clip != null && se.clip.name == arg_name ) {
 				se.Stop();
 			}
 		}

@@ -32,8 +32,10 @@ public class TitleTests
 		string same = p.Do(string.Join(";", Enumerable.Repeat("send SoundManager PlaySE Btn", 7)));
 		Assert.Equal(7, Play.Count(same, "Sound: Btn"));
 		Assert.DoesNotContain("Not Found", same);
-		string busy = p.Do("send SoundManager PlaySE Tenkey; send SoundManager PlaySE Answer; send SoundManager PlaySE NotAnswer;"
-			+ "send SoundManager PlaySE ItemGet; send SoundManager PlaySE door_o");
+		Assert.DoesNotContain("Exception", p.Do("send SoundManager StopSE Btn"));
+		Assert.False(SoundManager.Instance.IsPlaySE("Btn"));
+		string busy = p.Do("send SoundManager PlaySE Btn; send SoundManager PlaySE Tenkey; send SoundManager PlaySE Answer;"
+			+ "send SoundManager PlaySE NotAnswer; send SoundManager PlaySE ItemGet; send SoundManager PlaySE door_o");
 		Assert.Contains("Warning: SEName \"door_o\" Not Found", busy);
 
 		Assert.Equal(1, Play.Count(p.Do("send SoundManager PlayBGM bgm_title; send SoundManager PlayBGM bgm_title"), "Sound: bgm_title"));
