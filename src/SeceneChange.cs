@@ -109,8 +109,8 @@ public class SeceneChange : MonoBehaviour {
 		ClearStage = PlayerPrefs.GetInt("ClearStage",0);
 		Screenchenge=true;
 		StartCoroutine(GoAlpha255(FadeAnime,1.5f,()=>{
-			// After stage 10 is saved as cleared, the fade ends without loading another scene.
-			if(ClearStage!=10)
+			// After stage 10 the fade ends without loading another scene.
+			if(Application.loadedLevelName!="st10")
 			{
 				Application.LoadLevel(Application.loadedLevel+1);
 			}

@@ -155,6 +155,7 @@ public class StageTests
 		Assert.Equal(entries + 1, Play.Posts("charengestage=1"));
 		Assert.Contains("Scene loaded: st1", again.Do("tap btn_retry; wait 2.1"));
 		Assert.Contains("Scene loaded: StageSelect", new Play("st1").Do(Play.SolveSt1 + "; tap Select_Btn; wait 2.1"));
+		Assert.Contains("Scene loaded: st2", new Play("st1", "int\tClearStage\t10\n").Do("wait 1; send StageManager Next_Secene; wait 3.1"));
 	}
 
 	[Theory]
