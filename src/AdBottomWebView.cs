@@ -28,7 +28,7 @@ public class AdBottomWebView : MonoBehaviour {
     void Start () {
 
         // With ads off, the sprite keeps its size and no web view is made, so VisibilityOff/On
-        // would find no web view.
+        // do nothing.
         if (PlayerPrefs.GetInt("adEnable")== 1) { 
 
         UnityEngine.Debug.Log("renderer.bounds.max.y" + renderer.bounds.max.y);
@@ -58,8 +58,8 @@ public class AdBottomWebView : MonoBehaviour {
 
         UnityEngine.Debug.Log("WebDispStart");
 
-        // The web view is only made when webviewModeRate is 1; the visibility methods check the
-        // same key so they never touch a missing object.
+        // The web view is only made when webviewModeRate is 1; the visibility methods check that
+        // it was made, so they never touch a missing object.
         if (PlayerPrefs.GetInt ("webviewModeRate") == 1) {
 
             UnityEngine.Debug.Log("webviewModeRate" + PlayerPrefs.GetInt("webviewModeRate"));
@@ -87,12 +87,12 @@ public class AdBottomWebView : MonoBehaviour {
 
     void VisibilityOff()
     {
-        if (PlayerPrefs.GetInt("webviewModeRate") == 1) { webViewObject.SetVisibility(false); }
+        if (webViewObject != null) { webViewObject.SetVisibility(false); }
     }
 
     void VisibilityOn()
     {
-        if (PlayerPrefs.GetInt("webviewModeRate") == 1) { webViewObject.SetVisibility(true); }
+        if (webViewObject != null) { webViewObject.SetVisibility(true); }
     }
 
 

@@ -23,7 +23,7 @@ public class AdEscapeBaner : MonoBehaviour {
         // at the top.
         BannerSize_Y = (int)(Screen.height - (GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y) * (float)PlayerPrefs.GetFloat("WebDpiRatio"));
 
-        // With ads off no web view exists, so VisibilityOn/Off would find no web view.
+        // With ads off no web view exists, so VisibilityOn/Off do nothing.
         if (PlayerPrefs.GetInt("adEnable") == 1) {
                 EscapeBanerDisp();
         }
@@ -48,12 +48,12 @@ public class AdEscapeBaner : MonoBehaviour {
 
     void VisibilityOn()
     {
-        webViewObjectEscapeBaner.SetVisibility(true);
+        if (webViewObjectEscapeBaner != null) { webViewObjectEscapeBaner.SetVisibility(true); }
     }
 
     void VisibilityOff()
     {
-        webViewObjectEscapeBaner.SetVisibility(false);
+        if (webViewObjectEscapeBaner != null) { webViewObjectEscapeBaner.SetVisibility(false); }
     }
 
 

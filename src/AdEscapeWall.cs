@@ -27,8 +27,8 @@ public class AdEscapeWall : MonoBehaviour {
 
 		UrlMenu = "http://escape-ads.example/ap_bana/escape_wall_and.php?os=1&aid=10105";
 
-		// Each call creates a new webViewObjectMenu object; only the latest one is kept in the
-		// field.
+		// Each call creates a new webViewObjectMenu object and destroys the one made before.
+		if(webViewObjectMenu != null){ Destroy(webViewObjectMenu.gameObject); }
 		webViewObjectMenu = (new GameObject("webViewObjectMenu")).AddComponent<WebViewObject>();
 		webViewObjectMenu.Init(
 			cb: (msg) => {

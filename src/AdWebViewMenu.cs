@@ -25,8 +25,7 @@ public class AdWebViewMenu : MonoBehaviour {
 	/// them; HintShow must run before either of them.
 	/// </summary>
 	public void HintShow(int StNo){
-		// Converts the object's position, read as screen coordinates, into world space.
-		BasePos = Camera.main.ScreenToWorldPoint(new Vector3(this.transform.position.x,this.transform.position.y,0));
+		BasePos = this.transform.position;
 		BtnPos = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,Screen.height,0));
 		StartCoroutine ("HintView",StNo);
 	}
@@ -42,6 +41,8 @@ public class AdWebViewMenu : MonoBehaviour {
 		// ANDROID
 		UrlMenu = "http://escape-ads.example/redroom/hint_android.php?os=1&aid=10105&stage="+ StageNo;
 		
+		// A web view made by an earlier call is destroyed, so only one hint page stays.
+		if(webViewObjectMenu != null){ Destroy(webViewObjectMenu.gameObject); }
 		webViewObjectMenu =
 			(new GameObject("webViewObjectMenu")).AddComponent<WebViewObject>();
 		webViewObjectMenu.Init(

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class AdTests
@@ -20,6 +21,12 @@ public class AdTests
 		Assert.Contains("webViewObjectIcon: active=True", web.Show("webViewObjectIcon"));
 		Assert.Contains("NendAdBanner: none", web.Show("NendAdBanner"));
 		Assert.Contains("EscapeIconwebviewobject: none", web.Do("send EscapeIcon iconDestory; show EscapeIconwebviewobject"));
+		GameObject page = GameObject.Find("webViewObjectMenu");
+		web.Do("send BtnHintClose HintShow 1");
+		Assert.True(page == null);
+
+		Play off = new Play("st1", "int\twebviewModeRate\t1\n");
+		Assert.DoesNotContain("Exception", off.Do("send AdBottomWebView VisibilityOff; send AdEscapeBaner VisibilityOn"));
 
 		Play tablet = new Play("st1", "int\tadEnable\t1\nstring\tDevice\tTablet\nint\tIconAdMode\t1\nint\tBannerMode\t1\n");
 		Assert.DoesNotContain("i-mobile icon", tablet.Started + tablet.Do("wait 1"));
