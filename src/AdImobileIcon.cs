@@ -82,7 +82,7 @@ using System.Text;
             #if UNITY_ANDROID
                 iMobile.showIMobileAdView(adViewAndroidId);
             #elif UNITY_IPHONE
-                adViewIosId = iMobile.createIMobileAdIconView_iOS(mediaIdTab, spotIdTab, left, top, iconsize, iconsize);
+                adViewIosId = iMobile.createIMobileAdIconView_iOS(mediaId, spotId, left, top, iconsize, iconsize);
                 iMobile.showIMobileAdView(adViewIosId);
             #endif
         }
@@ -91,11 +91,19 @@ using System.Text;
 
         public void Show()
         {
-            iMobile.showIMobileAdView(adViewAndroidId);
+            #if UNITY_IPHONE
+                iMobile.showIMobileAdView(adViewIosId);
+            #else
+                iMobile.showIMobileAdView(adViewAndroidId);
+            #endif
         }
         public void Hide()
         {
-            iMobile.hideIMobileAdView(adViewAndroidId);
+            #if UNITY_IPHONE
+                iMobile.hideIMobileAdView(adViewIosId);
+            #else
+                iMobile.hideIMobileAdView(adViewAndroidId);
+            #endif
         }
 
     }

@@ -99,7 +99,7 @@ public class BtnManager : MonoBehaviour {
 			StagePos[i]  = StageSet[i].transform.localPosition; 
 		}
 		// World position of BG0 at start; whichever wall is currently shown is moved here.
-		TempCenterPos = StageSet [0].transform.position;
+		TempCenterPos = StageSet [0].transform.localPosition;
 
 		// ステージ移動変数
 		Constans.Stage.SetStageState(Constans.Stage.Bg0);
