@@ -296,7 +296,7 @@ public class St6 : MonoBehaviour {
 		// The bus goes through the hole only when it is selected and a battery was fitted earlier
 		// through BusBatteryAction; otherwise a hint line is shown.
 		if (BusFlg && BusBatteryFlg) {
-			GameObject.Find ("UpHole").collider.enabled = true;
+			GameObject.Find ("UpHole").collider.enabled = false;
 			IM.UseItemViewDisable ("bus");
 			GM.GoAlpha ("HoleBus0", 0.7f, 255,false);
 			yield return new WaitForSeconds (0.9f);

@@ -74,9 +74,7 @@ public class TrueEnd : MonoBehaviour {
 		
 		while (aTime < sec) {
 			aTime += Time.deltaTime/2f;
-			// Alpha starts at sec, so for sec above 1 it stays clamped to full until aTime drops
-			// below 1.
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime/sec);
 			yield return 0;
 		}
 		
