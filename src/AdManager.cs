@@ -351,7 +351,6 @@ public class AdManager : MonoBehaviour {
     {
         UnityEngine.Debug.Log("TwitterPopUp");
 
-        // Only banner modes 0 and 1 are hidden for the popup; a web-view banner (mode 2) stays on.
         if (PlayerPrefs.GetInt("BannerMode") == 0)
         {
             nendadbanner.Hide();
@@ -359,6 +358,10 @@ public class AdManager : MonoBehaviour {
         else if (PlayerPrefs.GetInt("BannerMode") == 1)
         {
             imobileadbanner.SetVisibility(false);
+        }
+        else if (PlayerPrefs.GetInt("BannerMode") == 2)
+        {
+            AdWebViewBanner.VisibilityOff();
         }
     }
 
@@ -373,6 +376,10 @@ public class AdManager : MonoBehaviour {
         else if (PlayerPrefs.GetInt("BannerMode") == 1)
         {
             imobileadbanner.SetVisibility(true);
+        }
+        else if (PlayerPrefs.GetInt("BannerMode") == 2)
+        {
+            AdWebViewBanner.VisibilityOn();
         }
     }
 
@@ -491,11 +498,9 @@ public class AdManager : MonoBehaviour {
                 AdWebViewBanner.VisibilityOff();
             }
 
+            // The big banner needs a scene whose name starts with "st".
+            nendadbigbanner.Show();
         }
-
-        // The big banner is shown even when ads are off, and needs a scene whose name starts with
-        // "st".
-        nendadbigbanner.Show();
     }
 
     public void IconDestroy()

@@ -136,7 +136,7 @@ public class StageTests
 	{
 		int entries = Play.Posts("charengestage=1");
 		int clears = Play.Posts("clearstage=1");
-		Play p = new Play("st1", "float\tjointwaittime\t1\n");
+		Play p = new Play("st1", "float\tjointwaittime\t1\nint\tadEnable\t1\n");
 		p.Do(Play.SolveSt1);
 		Assert.Contains("collider=False", p.Show("ClearObj"));
 		Assert.Contains("Ad: nend banner AdNendBigBanner show", p.Do("wait 1; tap ClearObj; wait 0.1"));
