@@ -98,7 +98,7 @@ public class BtnManager : MonoBehaviour {
 			StageSet[i] = GameObject.Find("BG"+i); 
 			StagePos[i]  = StageSet[i].transform.localPosition; 
 		}
-		// World position of BG0 at start; whichever wall is currently shown is moved here.
+		// Local position of BG0 at start; whichever wall is currently shown is moved here.
 		TempCenterPos = StageSet [0].transform.localPosition;
 
 		// ステージ移動変数
