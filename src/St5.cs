@@ -586,8 +586,11 @@ public class St5 : MonoBehaviour
 
     IEnumerator Format()
     {
-        InputSprite.SetSprite("ten_key_lamp_02");
-        GInput.SetSprite("ten_key_lamp_02");
+        if (!GameClearFlg)
+        {
+            InputSprite.SetSprite("ten_key_lamp_02");
+            GInput.SetSprite("ten_key_lamp_02");
+        }
 
         BM.WordsClose.collider.enabled = false;
         yield return new WaitForSeconds(1f);
@@ -596,8 +599,11 @@ public class St5 : MonoBehaviour
         BM.Btn[2].collider.enabled = true;
         BM.Btn[2].renderer.enabled = true;
 
-        InputSprite.SetSprite("ten_key_lamp_01");
-        GInput.SetSprite("ten_key_lamp_01");
+        if (!GameClearFlg)
+        {
+            InputSprite.SetSprite("ten_key_lamp_01");
+            GInput.SetSprite("ten_key_lamp_01");
+        }
     }
 
     IEnumerator PBtnCollider(bool flg)
