@@ -106,17 +106,17 @@ public class AdWebViewBanner : MonoBehaviour {
         webViewObjectBanner.LoadURLWithData(UrlAdWebViewBanner);
 
 
-        switch ((int)bannersize)
+        switch (bannersize)
         {
 
             //320x50
-            case 0:
+            case BannerSize.SIZE_320x50:
 
-                switch ((int)displayposition)
+                switch (displayposition)
                 {
 
                     //CENTER TOP
-                    case 0:
+                    case DisplayPosition.Top_Center:
                         // For the top place the bottom margin takes the height left over and the
                         // top margin becomes 0.
                         bottom = top;
@@ -126,7 +126,7 @@ public class AdWebViewBanner : MonoBehaviour {
                         break;
 
                     //CENTER Bottom
-                    case 1:
+                    case DisplayPosition.Bottom_Center:
                         right = left;
                         // bottom is never set in this path, so it keeps 0 or the value from an
                         // earlier call.
@@ -136,7 +136,7 @@ public class AdWebViewBanner : MonoBehaviour {
                         break;
 
                     //Custom
-                    case 2:
+                    case DisplayPosition.Custom:
 
                          // Custom places the left and top margins at the base sprite's on-screen
                          // corner.
@@ -163,23 +163,23 @@ public class AdWebViewBanner : MonoBehaviour {
                 break;
 
             //300*250
-            case 1:
+            case BannerSize.SIZE_300x250:
 
-                switch ((int)displayposition)
+                switch (displayposition)
                 {
-                    case 0:
+                    case DisplayPosition.Top_Center:
                         bottom = top;
                         top = 0;
                         right = left;
                         webViewObjectBanner.SetMargins(left, top, right, bottom);
                         break;
 
-                    case 1:
+                    case DisplayPosition.Bottom_Center:
                         right = left;
                         webViewObjectBanner.SetMargins(left, top, right, bottom);
                         break;
 
-                    case 2:
+                    case DisplayPosition.Custom:
                         // Left margin is the DpiRatio-scaled screen width less 300, a fixed 300 px
                         // from the right edge at a ratio of 1.
                         left = (int)(Screen.width*IconRatio - 300);
