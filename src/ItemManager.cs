@@ -211,7 +211,7 @@ public class ItemManager : MonoBehaviour {
         Singleton<SoundManager>.Instance.PlaySE("ItemGet");
         //拾われた自身の処理
         tk2dSprite ItemTemp = GameObject.Find("Item" + MessageArgment).GetComponent<tk2dSprite>();
-        (ItemTemp as Component).gameObject.SetActive(false);
+        ItemTemp.gameObject.SetActive(false);
 
         //拾われた自身の画像取得            
         string Sprite = ItemTemp.GetCurrentSpriteDef().name;

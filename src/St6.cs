@@ -40,27 +40,27 @@ public class St6 : MonoBehaviour {
 	bool GameClearFlg;
 
 	void Start () {
-		GM = gameObject.GetComponent("GameManager") as GameManager;
-		BM = GameObject.Find ("BtnManager").GetComponent ("BtnManager") as BtnManager;
-		IM = GameObject.Find ("ItemManager").GetComponent ("ItemManager") as ItemManager;	
+		GM = gameObject.GetComponent<GameManager>();
+		BM = GameObject.Find ("BtnManager").GetComponent<BtnManager>();
+		IM = GameObject.Find ("ItemManager").GetComponent<ItemManager>();	
 	}
 
 	//ステージスタート用関数
 	void StageStart(){
-		ClearLamp = GameObject.Find ("ClearLamp").GetComponent("tk2dSprite") as tk2dSprite;
+		ClearLamp = GameObject.Find ("ClearLamp").GetComponent<tk2dSprite>();
 		Item1 = GameObject.Find ("Item1");
 		UpPic = GameObject.Find ("UpPic");
 		Pic = GameObject.Find ("Pic");
 
-		ChargerLamp = GameObject.Find ("ChargerLamp").GetComponent ("tk2dSprite") as tk2dSprite;
-		ChargerBattery = GameObject.Find ("ChargerBattery").GetComponent ("tk2dSprite") as tk2dSprite;
+		ChargerLamp = GameObject.Find ("ChargerLamp").GetComponent<tk2dSprite>();
+		ChargerBattery = GameObject.Find ("ChargerBattery").GetComponent<tk2dSprite>();
 		ChargerBatteryCover = GameObject.Find ("ChargerBatteryCover");
 		ChargerBatteryCoverPos = ChargerBatteryCover.transform.localPosition;
 
 		Concent = GameObject.Find ("Concent");
-		DentCharger = GameObject.Find ("DentCharger").GetComponent ("tk2dSprite") as tk2dSprite;
+		DentCharger = GameObject.Find ("DentCharger").GetComponent<tk2dSprite>();
 		GConcent = GameObject.Find ("GConcent");
-		GCharger = GameObject.Find ("GCharger").GetComponent ("tk2dSprite") as tk2dSprite;
+		GCharger = GameObject.Find ("GCharger").GetComponent<tk2dSprite>();
 		for (int i=0; i<Slit.Length; i++) {
 			Slit [i] = GameObject.Find ("Slit" + i);
 			Slider [i] = GameObject.Find ("Slider" + i);
@@ -73,10 +73,10 @@ public class St6 : MonoBehaviour {
 		BusNail = GameObject.Find ("BusNail");
 		Bus [1].SetActive (false);
 		for (int i = 0; i < HoleBus.Length; i++) {
-			HoleBus [i] = GameObject.Find ("HoleBus"+i).GetComponent ("tk2dSprite") as tk2dSprite;
+			HoleBus [i] = GameObject.Find ("HoleBus"+i).GetComponent<tk2dSprite>();
 		}
-		Item6 = GameObject.Find ("Item6").GetComponent ("tk2dSprite") as tk2dSprite;
-		Flash = GameObject.Find ("Flash").GetComponent ("tk2dSprite") as tk2dSprite;
+		Item6 = GameObject.Find ("Item6").GetComponent<tk2dSprite>();
+		Flash = GameObject.Find ("Flash").GetComponent<tk2dSprite>();
 		StartCoroutine (FlashRight ());
 		StartCoroutine (LadderMove ());
 	}

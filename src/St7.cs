@@ -26,9 +26,9 @@ public class St7 : MonoBehaviour {
 	bool GameClearFlg;
 
 	void Start () {
-		GM = gameObject.GetComponent("GameManager") as GameManager;
-		BM = GameObject.Find ("BtnManager").GetComponent ("BtnManager") as BtnManager;
-		IM = GameObject.Find ("ItemManager").GetComponent ("ItemManager") as ItemManager;	
+		GM = gameObject.GetComponent<GameManager>();
+		BM = GameObject.Find ("BtnManager").GetComponent<BtnManager>();
+		IM = GameObject.Find ("ItemManager").GetComponent<ItemManager>();	
 	}
 
 	//ステージスタート用関数
@@ -37,14 +37,14 @@ public class St7 : MonoBehaviour {
 			Nail[i] = GameObject.Find ("Nail"+i);
 		}
 		for(int i=0;i<TBtn.Length;i++){
-			TBtn[i] = GameObject.Find ("TBtn"+(i+1)).GetComponent("tk2dSprite") as tk2dSprite;
-			GBtn[i] = GameObject.Find ("GBtn"+(i+1)).GetComponent("tk2dSprite") as tk2dSprite;
+			TBtn[i] = GameObject.Find ("TBtn"+(i+1)).GetComponent<tk2dSprite>();
+			GBtn[i] = GameObject.Find ("GBtn"+(i+1)).GetComponent<tk2dSprite>();
 			TBtnCnt[i] = 0;
 		}
 		Gimmic_Tenkey = GameObject.Find ("Gimmic_Tenkey");
-		ClearLamp = GameObject.Find ("ClearLamp").GetComponent("tk2dSprite") as tk2dSprite;
-		InputSprite = GameObject.Find ("Input").GetComponent("tk2dSprite") as tk2dSprite;
-		GInput = GameObject.Find ("GInput").GetComponent("tk2dSprite") as tk2dSprite;
+		ClearLamp = GameObject.Find ("ClearLamp").GetComponent<tk2dSprite>();
+		InputSprite = GameObject.Find ("Input").GetComponent<tk2dSprite>();
+		GInput = GameObject.Find ("GInput").GetComponent<tk2dSprite>();
 		Item1 = GameObject.Find ("Item1");
 		Item2 = GameObject.Find ("Item2");
 		StartCoroutine (LadderMove ());

@@ -40,7 +40,6 @@ namespace UnityEngine
 		public Collider collider { get { return gameObject.collider; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 	}
 
 	public class Behaviour : Component
@@ -123,7 +122,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 
 		public void SendMessage(string method, object arg = null)
 		{
