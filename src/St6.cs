@@ -427,10 +427,10 @@ public class St6 : MonoBehaviour {
 		// The starting local y marks the closed state: equal means open the cover, otherwise close
 		// it.
 		if(ChargerBatteryCoverPos.y == ChargerBatteryCover.transform.localPosition.y){
-			Vector3 targetRotation = ChargerBatteryCoverPos;
-			targetRotation.y = 120f;
+			Vector3 targetPosition = ChargerBatteryCoverPos;
+			targetPosition.y = 120f;
 			Go.to( ChargerBatteryCover.transform, 0.6f, new GoTweenConfig()
-				.localPosition( targetRotation)
+				.localPosition( targetPosition)
 				.onComplete( c => {
 					ChargerBatteryCover.collider.enabled = true;
 					// With BatteryFlg set, the opened slot offers the finished charger
@@ -544,7 +544,7 @@ public class St6 : MonoBehaviour {
 			// The slot's name, its sprite and the scene object's name are all changed so later
 			// checks for "charger_s02_x100" find the charged item.
 			IM.SpriteName [No] = "charger_s02_x100";
-			IM.UseItemSprite [No].SetSprite ("charger_s02_x100");;
+			IM.UseItemSprite [No].SetSprite ("charger_s02_x100");
 			GameObject.Find ("charger_s01_x100").name = "charger_s02_x100";
 		}
 	}
