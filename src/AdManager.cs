@@ -152,10 +152,10 @@ public class AdManager : MonoBehaviour {
                     switch (PlayerPrefs.GetString("onPauseAdmode"))
                     {
                         case "good":
-                            AndroidJavaClass AAdPlugin1 = new AndroidJavaClass("jp.actkey.goodad.goodadunity");
+                            AndroidJavaClass goodad = new AndroidJavaClass("jp.actkey.goodad.goodadunity");
                             AndroidJavaClass unityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                             AndroidJavaObject activity = unityClass.GetStatic<AndroidJavaObject>("currentActivity");
-                            AAdPlugin1.CallStatic("goodadon", activity);
+                            goodad.CallStatic("goodadon", activity);
                             break;
 
                         case "imobile":

@@ -191,8 +191,7 @@ public class UIManager : MonoBehaviour
 
 
         yield return new WaitForSeconds(0.5f);
-        GoTween iTween1;
-        iTween1 = Go.to(Rate.transform, 0.8f, new GoTweenConfig ().localPosition ( new Vector3 (320f, 480f, -120f),false).onComplete (c => {
+        Go.to(Rate.transform, 0.8f, new GoTweenConfig ().localPosition ( new Vector3 (320f, 480f, -120f),false).onComplete (c => {
         }));
 
         yield return new WaitForSeconds(3f);
