@@ -18,10 +18,10 @@ public class AdEscapeBaner : MonoBehaviour {
 
         // Side margin: half the screen width left after the scaled sprite width, e.g. (720 -
         // 320*2)*0.5 = 40.
-        BannerSize_x = (int)((Screen.width - (GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x) * (float)PlayerPrefs.GetFloat("WebDpiRatio")) * 0.5f);
+        BannerSize_x = (int)((Screen.width - (GetComponent<tk2dSprite>().GetUntrimmedBounds().size.x) * PlayerPrefs.GetFloat("WebDpiRatio")) * 0.5f);
         // Bottom margin is the screen height minus the scaled sprite height, so the banner stays
         // at the top.
-        BannerSize_Y = (int)(Screen.height - (GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y) * (float)PlayerPrefs.GetFloat("WebDpiRatio"));
+        BannerSize_Y = (int)(Screen.height - (GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y) * PlayerPrefs.GetFloat("WebDpiRatio"));
 
         // With ads off no web view exists, so VisibilityOn/Off do nothing.
         if (PlayerPrefs.GetInt("adEnable") == 1) {

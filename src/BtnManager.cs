@@ -261,10 +261,7 @@ public class BtnManager : MonoBehaviour {
 
 
 	public void SecretRoom(bool Disp){
-		int TempStageState = 0;
-		TempStageState = Constans.Stage.GetStageState();
-
-		int SecretRoomStageState = 0;
+		int TempStageState = Constans.Stage.GetStageState();
 
 		// Entering hides every nav button except BtnCloseSecret and swaps BG3 into the center
 		// slot. Leaving always returns to BG1, whatever wall the room was entered from.
@@ -279,8 +276,7 @@ public class BtnManager : MonoBehaviour {
 			Btn[4].renderer.enabled = true;
 			Btn[4].collider.enabled = true;
 			Btn[4].SetActive(true);
-			SecretRoomStageState = Constans.Stage.Bg3;
-			Constans.Stage.SetStageState(SecretRoomStageState);
+			Constans.Stage.SetStageState(Constans.Stage.Bg3);
 			StagetState = Constans.Stage.GetStageState();
 			StageMove(TempStageState);
 		}
@@ -293,8 +289,7 @@ public class BtnManager : MonoBehaviour {
 			Btn[4].renderer.enabled = false;
 			Btn[4].collider.enabled = false;
 			Btn[4].SetActive(false);
-			SecretRoomStageState = Constans.Stage.Bg1;
-			Constans.Stage.SetStageState(SecretRoomStageState);
+			Constans.Stage.SetStageState(Constans.Stage.Bg1);
 			StagetState = Constans.Stage.GetStageState();
 			StageMove(TempStageState);
 		}
@@ -592,8 +587,7 @@ public class BtnManager : MonoBehaviour {
 	}
 
 	public void ArrowMove(string Vectol){
-		int TempStageState = 0;
-		TempStageState = Constans.Stage.GetStageState();
+		int TempStageState = Constans.Stage.GetStageState();
 		
 		int MoveStageState = 0;
 

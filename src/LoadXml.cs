@@ -173,8 +173,7 @@ public class LoadXml : MonoBehaviour {
 	    // locales.
 	    if(double.TryParse(nodeListtext[0].InnerText,out jointwaittime)){  
 	    
-	    	float temp = (float)jointwaittime;
-		    PlayerPrefs.SetFloat("jointwaittime",temp);
+		    PlayerPrefs.SetFloat("jointwaittime",(float)jointwaittime);
 	    }
 	    
 		
