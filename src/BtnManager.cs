@@ -90,8 +90,8 @@ public class BtnManager : MonoBehaviour {
 		MenuBGPos = MenuBG.transform.localPosition;
 
 		// カメラ移動用
-		StageSet = new GameObject[4];
-		StagePos = new Vector3[4];
+		StageSet = new GameObject[Constans.Stage.MaxStNum];
+		StagePos = new Vector3[Constans.Stage.MaxStNum];
 		for(int i=0;i < StageSet.Length;i++){
 			// Stages below 5 have no BG3 secret room, so the loop stops before looking up BG3.
 			if( NowStage < 5 && i == Constans.Stage.Bg3 ) break;
@@ -99,7 +99,7 @@ public class BtnManager : MonoBehaviour {
 			StagePos[i]  = StageSet[i].transform.localPosition; 
 		}
 		// Local position of BG0 at start; whichever wall is currently shown is moved here.
-		TempCenterPos = StageSet [0].transform.localPosition;
+		TempCenterPos = StageSet [Constans.Stage.Bg0].transform.localPosition;
 
 		// ステージ移動変数
 		Constans.Stage.SetStageState(Constans.Stage.Bg0);
@@ -125,7 +125,7 @@ public class BtnManager : MonoBehaviour {
 
 		ZoomBtn = GameObject.Find("ZoomBtn").GetComponent<tk2dSprite>();
 		
-		Btn = new GameObject[5];
+		Btn = new GameObject[Constans.Stage.MaxBtNum];
 		Btn[0] = GameObject.Find("BtnLeft");
 		Btn[1] = GameObject.Find("BtnRight");
 		Btn[2] = GameObject.Find("BtnClose");
@@ -377,7 +377,7 @@ public class BtnManager : MonoBehaviour {
 				GimmicName = Name;
 				GimmicNowChoice = GimmicChild[i];
 				// ギミック画面移動
-				GimmicChild[i].transform.position = new Vector3(StagePos[0].x,StagePos[0].y,GimmicChild[i].transform.position.z);
+				GimmicChild[i].transform.position = new Vector3(StagePos[Constans.Stage.Bg0].x,StagePos[Constans.Stage.Bg0].y,GimmicChild[i].transform.position.z);
 				break;
 			}
 		}
@@ -478,7 +478,7 @@ public class BtnManager : MonoBehaviour {
 					GimmicItemName = ItemName;
 					GimmicItemNowChoice = GimmicItemChild[i];
 					// ギミック画面移動
-					GimmicItemChild[i].transform.position = new Vector3(StagePos[0].x,StagePos[0].y,GimmicItemChild[i].transform.position.z);
+					GimmicItemChild[i].transform.position = new Vector3(StagePos[Constans.Stage.Bg0].x,StagePos[Constans.Stage.Bg0].y,GimmicItemChild[i].transform.position.z);
 					break;
 				}
 			}

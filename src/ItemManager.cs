@@ -22,7 +22,7 @@ public class ItemManager : MonoBehaviour {
 	/// empty entry, kept packed to the front.
 	/// </summary>
 	public int[] ItemPushNo;
-	int ItemMax = 3;
+	int ItemMax = Constans.Stage.MaxItemNum;
 
 	// Use this for initialization
 	void Start () {
