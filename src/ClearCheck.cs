@@ -50,17 +50,17 @@ public class ClearCheck : MonoBehaviour {
 		// The last comma field is skipped. Fields 0 to 9 become StClear1 to 10, and later ones
 		// become StCharenge1 and up.
 		for (int i=0; i<ClearString.Length - 1; i++) {
-			if (i < 10) {
+			if (i < Constans.APPLI.MaxStageNum) {
 				float stclearnum = int.Parse (ClearString [i]);
 				PlayerPrefs.SetFloat ("StClear" + (i + 1).ToString (), stclearnum);	
 			} else {
 				float stcharengenum = int.Parse (ClearString [i]);
-				PlayerPrefs.SetFloat ("StCharenge" + (i - 10 + 1).ToString (), stcharengenum);	
+				PlayerPrefs.SetFloat ("StCharenge" + (i - Constans.APPLI.MaxStageNum + 1).ToString (), stcharengenum);	
 			}
 
 		}
 
-		for (int i=0; i<10; i++) {
+		for (int i=0; i<Constans.APPLI.MaxStageNum; i++) {
 			float clear = PlayerPrefs.GetFloat ("StClear" + (i + 1).ToString ());
 			float charenge = PlayerPrefs.GetFloat ("StCharenge" + (i + 1).ToString ());
 			float rate = 0;

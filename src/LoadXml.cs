@@ -46,7 +46,7 @@ public class LoadXml : MonoBehaviour {
     
 		
 		// Writes the version before reading it back, so the stored value is always 104 here.
-		PlayerPrefs.SetString("version","104");
+		PlayerPrefs.SetString("version",Constans.APPLI.VERSION);
     
 	    // Appends to the field, so each call makes the URL longer.
 	    XMLFilePath += "&version="+PlayerPrefs.GetString("version");

@@ -19,7 +19,7 @@ public class SeceneChange : MonoBehaviour {
 		{
 			// Needs objects Clear1..Clear10 in the select scene; a missing one throws once its
 			// index is within ClearStage.
-			GameObject[] Clear = new GameObject[10];
+			GameObject[] Clear = new GameObject[Constans.APPLI.MaxStageNum];
 			for (int i = 0; i < Clear.Length; i++)
 			{
 				Clear[i] = GameObject.Find("Clear" + (i + 1).ToString());

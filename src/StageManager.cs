@@ -111,7 +111,7 @@ public class StageManager : MonoBehaviour {
 			StartCoroutine("logToServer");
 		}
 		
-		if(NowStage!=10)
+		if(NowStage!=Constans.APPLI.MaxStageNum)
 		{
 			int wallmode = PlayerPrefs.GetInt("escapewallmode");
 				bool disp = false;

@@ -94,7 +94,7 @@ public class UIManager : MonoBehaviour
 			break;
 		case "StageSelect":
 			AM = GameObject.Find ("Ad").GetComponent<AdManager>();
-			GameObject[] Cover = new GameObject[10];
+			GameObject[] Cover = new GameObject[Constans.APPLI.MaxStageNum];
 			int clear = 0;
 			for(int i = 0; i < Cover.Length; i++)
 			{
@@ -152,7 +152,7 @@ public class UIManager : MonoBehaviour
 			// EscapeURL encodes spaces as "+", and mail clients read a mailto subject literally,
 			// so "+" is replaced with %20. The version tag is appended after escaping.
 			subject = WWW.EscapeURL(subject).Replace("+", "%20");
-			subject += "ver104";
+			subject += "ver" + Constans.APPLI.VERSION;
 			break;
 		}
 	}
